@@ -65,12 +65,12 @@ namespace System.DirectoryServices
 		// The entries directly below dn whose attribute holds value.
 		internal static IEnumerable<Attributes> Children(string dn, string attribute, string value)
 		{
-			return Entries(DomainName(dn)).Where(entry => SameDn(Parent(Dn(entry)), dn) && entry.ContainsKey(attribute) && entry[attribute].Contains(value, StringComparer.OrdinalIgnoreCase));
+			return Entries(DomainName(dn)).Where(entry => SameDn(Parent(Dn(entry)), dn) && Holds(entry, attribute, value));
 		}
 
 		internal static IEnumerable<Attributes> OfClass(string domainName, string objectClass)
 		{
-			return Entries(domainName).Where(entry => entry["objectClass"].Contains(objectClass, StringComparer.OrdinalIgnoreCase));
+			return Entries(domainName).Where(entry => Holds(entry, "objectClass", objectClass));
 		}
 
 		internal static string Dn(Attributes entry)
@@ -98,6 +98,11 @@ namespace System.DirectoryServices
 		private static string DomainName(string dn)
 		{
 			return string.Join(".", dn.Split(',').Select(part => part.Split('=')).Where(part => part[0].Trim().Equals("DC", StringComparison.OrdinalIgnoreCase)).Select(part => part[1].Trim()));
+		}
+
+		private static bool Holds(Attributes entry, string attribute, string value)
+		{
+			return entry.ContainsKey(attribute) && entry[attribute].Contains(value, StringComparer.OrdinalIgnoreCase);
 		}
 
 		private static bool SameDn(string a, string b)
