@@ -95,9 +95,9 @@ namespace GPOJack.DIALOGS
 
 			ReadOnlySiteCollection sites = _domain.Forest.Sites;
 
-			// Takes the first site whose name matches the PDC's site. With no match, DCNames keeps
-			// its previous contents.
-			foreach (ActiveDirectorySite site in sites.Cast<ActiveDirectorySite>().Where(site => site.Name == _domain.PdcRoleOwner.SiteName))
+			// Takes the first site whose name matches this computer's site. With no match, DCNames
+			// keeps its previous contents.
+			foreach (ActiveDirectorySite site in sites.Cast<ActiveDirectorySite>().Where(site => site.Name == ActiveDirectorySite.GetComputerSite().Name))
 			{
 				this.DCNames.Clear();
 

@@ -50,11 +50,13 @@ namespace GPOJack.DIALOGS
 
 		private IEnumerable<AdObject> SearchOneLevel(string path)
 		{
-			var entry = new DirectoryEntry(path);
+			using (var entry = new DirectoryEntry(path))
 			// OneLevel returns only direct child OUs, so the tree grows one level per selection.
-			var search = new DirectorySearcher(entry) {Filter = "(objectClass=organizationalUnit)", SearchScope = SearchScope.OneLevel};
-
-			return search.FindAll().Cast<SearchResult>().Select(adObject => new AdObject { Name = adObject.Properties["Name"][0].ToString(), Path = adObject.Path }).ToList();
+			using (var search = new DirectorySearcher(entry) {Filter = "(objectClass=organizationalUnit)", SearchScope = SearchScope.OneLevel})
+			using (SearchResultCollection results = search.FindAll())
+			{
+				return results.Cast<SearchResult>().Select(adObject => new AdObject { Name = adObject.Properties["Name"][0].ToString(), Path = adObject.Path }).ToList();
+			}
 		}
 
 		private void BtnOk_Click(object sender, EventArgs e)

@@ -83,22 +83,25 @@ namespace GPOJack.DIALOGS
 		private void copySelectedEventsToolStripMenuItem_Click(object sender, EventArgs e)
 		{
 			// Each row becomes six tab-separated fields ending in a newline. For example, cells 1
-			// to 6 give "1\t2\t3\t4\t5\t6\n".
-			string clip = DgvEvents.SelectedRows.Cast<DataGridViewRow>().Aggregate(string.Empty, (current, row) => current + row.Cells[0].Value.ToString() + "\t" + row.Cells[1].Value.ToString() +
-			                                                                                                                               "\t" + row.Cells[2].Value.ToString() + "\t" +
-			                                                                                                                               row.Cells[3].Value.ToString() + "\t" + row.Cells[4].Value.ToString() +
-			                                                                                                                               "\t" + row.Cells[5].Value.ToString() + "\n");
+			// to 6 give "1\t2\t3\t4\t5\t6\n". Null cells become empty fields; with no row
+			// selected nothing is copied.
+			string clip = DgvEvents.SelectedRows.Cast<DataGridViewRow>().Aggregate(string.Empty, (current, row) => current + row.Cells[0].Value + "\t" + row.Cells[1].Value +
+			                                                                                                                               "\t" + row.Cells[2].Value + "\t" +
+			                                                                                                                               row.Cells[3].Value + "\t" + row.Cells[4].Value +
+			                                                                                                                               "\t" + row.Cells[5].Value + "\n");
 
-			Clipboard.SetText(clip);
+			if (clip.Length > 0)
+				Clipboard.SetText(clip);
 		}
 
 		private void copyAllEventsToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			string clip = DgvEvents.Rows.Cast<DataGridViewRow>().Aggregate(string.Empty, (current, row) => current + row.Cells[0].Value.ToString() + "\t" + row.Cells[1].Value.ToString() + "\t" + row.
-			                                                                                                                              Cells[2].Value.ToString() + "\t" + row.Cells[3].Value.ToString() +
-			                                                                                                                              "\t" + row.Cells[4].Value.ToString() + "\t" + row.Cells[5].Value.ToString() + "\n");
+			string clip = DgvEvents.Rows.Cast<DataGridViewRow>().Aggregate(string.Empty, (current, row) => current + row.Cells[0].Value + "\t" + row.Cells[1].Value + "\t" + row.
+			                                                                                                                              Cells[2].Value + "\t" + row.Cells[3].Value +
+			                                                                                                                              "\t" + row.Cells[4].Value + "\t" + row.Cells[5].Value + "\n");
 
-			Clipboard.SetText(clip);
+			if (clip.Length > 0)
+				Clipboard.SetText(clip);
 		}
 
 		private void saveEventlistToTextfileToolStripMenuItem_Click(object sender, EventArgs e)

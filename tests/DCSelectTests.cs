@@ -41,10 +41,10 @@ namespace GPOJack.TESTS
 		}
 
 		[Fact]
-		public void AdSiteOptionGivesServersOfPdcSite()
+		public void AdSiteOptionGivesServersOfComputerSite()
 		{
 			this.Choose("RbADSite");
-			Assert.Equal(new[] { "dc1.example.test", "dc2.example.test" }, this._form.DCNames);
+			Assert.Equal(new[] { "dc3.example.test" }, this._form.DCNames);
 		}
 
 		[Fact]

@@ -17,7 +17,7 @@ namespace GPOJack.TESTS
 		private readonly PolicyEvent[] _events =
 		{
 			new PolicyEvent { TimeCreated = new DateTime(2026, 12, 1, 9, 0, 0), DomainController = "dc1.example.test", User = @"EXAMPLE\alice", EventId = 5136, Action = "Modified", Object = "Default Domain Policy" },
-			new PolicyEvent { TimeCreated = new DateTime(2026, 12, 2, 9, 0, 0), DomainController = "dc2.example.test", User = @"EXAMPLE\bob", EventId = 4624, Action = "Logon", Object = "dc2" },
+			new PolicyEvent { TimeCreated = new DateTime(2026, 12, 2, 9, 0, 0), DomainController = "dc2.example.test", User = @"EXAMPLE\bob", EventId = 4624, Action = "Logon", Object = null },
 			new PolicyEvent { TimeCreated = new DateTime(2026, 12, 3, 9, 0, 0), DomainController = "dc3.example.test", User = @"EXAMPLE\carol", EventId = 4663, Action = "Accessed", Object = "SYSVOL" }
 		};
 
@@ -82,6 +82,10 @@ namespace GPOJack.TESTS
 			Assert.Equal(new[] { Line(this._events[0]), Line(this._events[2]) }.OrderBy(line => line), Clipboard.GetText().TrimEnd('\n').Split('\n').OrderBy(line => line));
 
 			this.Click("copyAllEventsToolStripMenuItem");
+			Assert.Equal(string.Concat(this._events.Select(e => Line(e) + "\n")), Clipboard.GetText());
+
+			this.Select();
+			this.Click("copySelectedEventsToolStripMenuItem");
 			Assert.Equal(string.Concat(this._events.Select(e => Line(e) + "\n")), Clipboard.GetText());
 		}
 

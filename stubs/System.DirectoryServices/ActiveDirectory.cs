@@ -1,10 +1,11 @@
 // Stand-in for Active Directory: the System.DirectoryServices.ActiveDirectory members that the
 // dialogs call, answered from the domain's LDIF file (LdifDirectory). Sites are "site" entries,
 // domain controllers are "server" entries below their site, and the domain entry's fSMORoleOwner
-// names the PDC's entry.
+// names the PDC's entry. Subnet entries name the site of their addresses in siteObject.
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Net;
 using Attributes = System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>>;
 
 namespace System.DirectoryServices.ActiveDirectory
@@ -78,6 +79,24 @@ namespace System.DirectoryServices.ActiveDirectory
 		public string Name { get; }
 
 		public ReadOnlyCollection<DirectoryServer> Servers { get; }
+
+		// This computer's site is the site of the subnet entry that holds the address it calls its
+		// domain controllers from. The stand-in's directory is on this computer, so that address is
+		// 127.0.0.1, looked up in the domains read so far.
+		public static ActiveDirectorySite GetComputerSite()
+		{
+			return LdifDirectory.DomainNames.SelectMany(domainName => LdifDirectory.OfClass(domainName, "subnet").Where(subnet => Holds(LdifDirectory.RdnValue(LdifDirectory.Dn(subnet)), IPAddress.Loopback)).Select(subnet => new ActiveDirectorySite(domainName, LdifDirectory.Entry(subnet["siteObject"][0])))).First();
+		}
+
+		// "127.0.0.0/8" holds 127.0.0.1: the first 8 bits are the same.
+		private static bool Holds(string subnet, IPAddress address)
+		{
+			string[] parts = subnet.Split('/');
+			byte[] network = IPAddress.Parse(parts[0]).GetAddressBytes();
+			byte[] bytes = address.GetAddressBytes();
+
+			return Enumerable.Range(0, int.Parse(parts[1])).All(bit => (network[bit / 8] >> (7 - bit % 8) & 1) == (bytes[bit / 8] >> (7 - bit % 8) & 1));
+		}
 	}
 
 	public class DirectoryServer

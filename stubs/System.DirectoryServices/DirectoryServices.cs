@@ -1,12 +1,14 @@
 // Stand-in for Active Directory: the System.DirectoryServices members that the dialogs call,
-// answered from the domain's LDIF file (LdifDirectory).
+// answered from the domain's LDIF file (LdifDirectory). It holds no handles, so Dispose has nothing
+// to release.
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using Attributes = System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>>;
 
 namespace System.DirectoryServices
 {
-	public class DirectoryEntry
+	public class DirectoryEntry : IDisposable
 	{
 		// path is "LDAP://<dn>".
 		public DirectoryEntry(string path)
@@ -18,6 +20,10 @@ namespace System.DirectoryServices
 		public string Path { get; }
 
 		public Attributes Properties { get; }
+
+		public void Dispose()
+		{
+		}
 	}
 
 	// Only one-level searches are stood in for.
@@ -26,7 +32,7 @@ namespace System.DirectoryServices
 		OneLevel = 1
 	}
 
-	public class DirectorySearcher
+	public class DirectorySearcher : IDisposable
 	{
 		private readonly DirectoryEntry _searchRoot;
 
@@ -40,11 +46,26 @@ namespace System.DirectoryServices
 
 		public SearchScope SearchScope { get; set; }
 
-		public List<SearchResult> FindAll()
+		public SearchResultCollection FindAll()
 		{
 			string[] filter = this.Filter.Trim('(', ')').Split('=');
 
-			return LdifDirectory.Children(LdifDirectory.Dn(this._searchRoot.Properties), filter[0], filter[1]).Select(entry => new SearchResult("LDAP://" + LdifDirectory.Dn(entry), entry)).ToList();
+			return new SearchResultCollection(LdifDirectory.Children(LdifDirectory.Dn(this._searchRoot.Properties), filter[0], filter[1]).Select(entry => new SearchResult("LDAP://" + LdifDirectory.Dn(entry), entry)).ToList());
+		}
+
+		public void Dispose()
+		{
+		}
+	}
+
+	public class SearchResultCollection : ReadOnlyCollection<SearchResult>, IDisposable
+	{
+		internal SearchResultCollection(IList<SearchResult> results) : base(results)
+		{
+		}
+
+		public void Dispose()
+		{
 		}
 	}
 

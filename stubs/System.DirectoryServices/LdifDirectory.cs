@@ -11,6 +11,8 @@ namespace System.DirectoryServices
 	{
 		private static readonly Dictionary<string, List<Attributes>> Domains = new Dictionary<string, List<Attributes>>(StringComparer.OrdinalIgnoreCase);
 
+		internal static IEnumerable<string> DomainNames => Domains.Keys;
+
 		// The entries of a domain, each holding its dn as "distinguishedName"; names in any case.
 		internal static List<Attributes> Entries(string domainName)
 		{
