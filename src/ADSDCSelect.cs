@@ -94,10 +94,11 @@ namespace GPOJack.DIALOGS
 				return;
 
 			ReadOnlySiteCollection sites = _domain.Forest.Sites;
+			string computerSite = ActiveDirectorySite.GetComputerSite().Name;
 
 			// Takes the first site whose name matches this computer's site. With no match, DCNames
 			// keeps its previous contents.
-			foreach (ActiveDirectorySite site in sites.Cast<ActiveDirectorySite>().Where(site => site.Name == ActiveDirectorySite.GetComputerSite().Name))
+			foreach (ActiveDirectorySite site in sites.Cast<ActiveDirectorySite>().Where(site => site.Name == computerSite))
 			{
 				this.DCNames.Clear();
 

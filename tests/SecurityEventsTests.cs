@@ -81,12 +81,13 @@ namespace GPOJack.TESTS
 			this.Click("copySelectedEventsToolStripMenuItem");
 			Assert.Equal(new[] { Line(this._events[0]), Line(this._events[2]) }.OrderBy(line => line), Clipboard.GetText().TrimEnd('\n').Split('\n').OrderBy(line => line));
 
+			string all = string.Concat(this._events.Select(e => Line(e) + "\n"));
 			this.Click("copyAllEventsToolStripMenuItem");
-			Assert.Equal(string.Concat(this._events.Select(e => Line(e) + "\n")), Clipboard.GetText());
+			Assert.Equal(all, Clipboard.GetText());
 
 			this.Select();
 			this.Click("copySelectedEventsToolStripMenuItem");
-			Assert.Equal(string.Concat(this._events.Select(e => Line(e) + "\n")), Clipboard.GetText());
+			Assert.Equal(all, Clipboard.GetText());
 		}
 
 		[Fact]
