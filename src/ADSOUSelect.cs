@@ -55,7 +55,7 @@ namespace GPOJack.DIALOGS
 			using (var search = new DirectorySearcher(entry) {Filter = "(objectClass=organizationalUnit)", SearchScope = SearchScope.OneLevel})
 			using (SearchResultCollection results = search.FindAll())
 			{
-				return results.Cast<SearchResult>().Select(adObject => new AdObject { Name = adObject.Properties["Name"][0].ToString(), Path = adObject.Path }).ToList();
+				return results.Cast<SearchResult>().Select(result => new AdObject { Name = result.Properties["Name"][0].ToString(), Path = result.Path }).ToList();
 			}
 		}
 
