@@ -61,13 +61,17 @@ namespace GPOJack.DIALOGS
 
 		private void BtnOk_Click(object sender, EventArgs e)
 		{
-			this.SOM = this.TvADDS.SelectedNode.Name; this.Close();
+			this.SOM = this.TvADDS.SelectedNode.Name;
+
+			this.Close();
 		}
 
 		private void BtnCancel_Click(object sender, EventArgs e)
 		{
 			// A null SOM tells the caller the dialog was cancelled.
-			this.SOM = null; this.Close();
+			this.SOM = null;
+
+			this.Close();
 		}
 
 		protected override void Dispose(bool disposing)
@@ -126,7 +130,8 @@ namespace GPOJack.DIALOGS
 			base.Font = new Font("Segoe UI", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 0);
 			base.FormBorderStyle = FormBorderStyle.Fixed3D;
 			base.Margin = new Padding(3, 4, 3, 4);
-			base.Name = "ADSOUSelect"; base.ShowIcon = false;
+			base.Name = "ADSOUSelect";
+			base.ShowIcon = false;
 			base.ShowInTaskbar = false;
 			base.StartPosition = FormStartPosition.CenterScreen;
 			this.Text = @"Select Organizational Unit";

@@ -96,8 +96,8 @@ namespace GPOJack.DIALOGS
 
 		private void copyAllEventsToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			string clip = DgvEvents.Rows.Cast<DataGridViewRow>().Aggregate(string.Empty, (current, row) => current + row.Cells[0].Value + "\t" + row.Cells[1].Value + "\t" + row.
-			                                                                                                                              Cells[2].Value + "\t" + row.Cells[3].Value +
+			string clip = DgvEvents.Rows.Cast<DataGridViewRow>().Aggregate(string.Empty, (current, row) => current + row.Cells[0].Value + "\t" + row.Cells[1].Value + "\t" +
+			                                                                                                                              row.Cells[2].Value + "\t" + row.Cells[3].Value +
 			                                                                                                                              "\t" + row.Cells[4].Value + "\t" + row.Cells[5].Value + "\n");
 
 			if (clip.Length > 0)
